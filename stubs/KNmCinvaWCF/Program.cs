@@ -123,7 +123,7 @@ namespace KNmCinvaWCF
 
         public int Generic(object[] pDataIN, out object[] pDataOUT)
         {
-            Received("Generic", pDataIN);
+            Received("Generic", (object)pDataIN);
             pDataOUT = pDataIN;
             return pDataIN.Length;
         }
@@ -147,18 +147,18 @@ namespace KNmCinvaWCF
 
         public int GenerarRMT(object[] pDataIN)
         {
-            Received("GenerarRMT", pDataIN);
+            Received("GenerarRMT", (object)pDataIN);
             return pDataIN.Length;
         }
 
         public void AsignaEmpresa(object[] pDataIN)
         {
-            Received("AsignaEmpresa", pDataIN);
+            Received("AsignaEmpresa", (object)pDataIN);
         }
 
         public int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Received("EjecutarSQL", pDataIN);
+            Received("EjecutarSQL", (object)pDataIN);
             pDataOUT = pDataIN;
             pStError = "";
             return pDataIN.Length;
