@@ -170,9 +170,9 @@ namespace KNmCinvaWCF
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 8523;
-            using (KNmCinvaService.Open(port))
+            using (ServiceHost host = KNmCinvaService.Open(port))
             {
-                Console.WriteLine("KNmCinvaWCF stand-in listening on net.tcp://localhost:" + port + "/IKNmCinvaWCF");
+                Console.WriteLine("KNmCinvaWCF stand-in listening on " + host.Description.Endpoints[0].Address);
                 Thread.Sleep(Timeout.Infinite);
             }
         }
