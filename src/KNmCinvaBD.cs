@@ -114,17 +114,12 @@ namespace KNmCinvaBD
                 else
                     return tempObject1;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
-                // Timeouts are retried the same way, so on a slow server the operation may be sent
-                // twice.
-                InicializaServer();
-                object tempObject2;
-                tempObject2 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (tempObject2 == null)
-                    return DBNull.Value;
-                else
-                    return tempObject2;
+                // A timeout is not retried: a slow server may already have applied the delta, and
+                // sending it again would apply it twice. The caller gets the exception type name
+                // followed by the inactivity message.
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -597,15 +592,10 @@ namespace KNmCinvaBD
                 pDataOUT = p_dataout2;
                 return tempInt2;
             }
-            catch (TimeoutException)
+            catch (TimeoutException te)
             {
-                // Timeouts get the same single reconnect-and-retry as communication failures.
-                InicializaServer();
-                object[] buscaDatos = (object[])pDataIN;
-                object[] p_dataout2;
-                var tempInt2 = com.EjecutarSQL(buscaDatos, out p_dataout2, out pStError);
-                pDataOUT = p_dataout2;
-                return tempInt2;
+                // A timeout is not retried, since the server may have run the statement already.
+                throw new COMException(te.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

@@ -18,17 +18,25 @@ namespace KNmCinvaBD.Tests
         }
 
         [Fact]
-        public void ApplyUpdatesAndEjecutarSQLRetryAfterADroppedSession()
+        public void ApplyUpdatesAndEjecutarSQLAreNotSentAgainAfterATimeout()
         {
+            // Under Mono a call on a dropped session times out, as a late reply does.
+            int errorCount;
+            object ownerData = null, dataOut;
+            string error;
             using (var server = new Server())
             {
-                int errorCount;
-                object ownerData = null, dataOut;
-                string error;
                 server.Restart();
-                Assert.Equal(DBNull.Value, server.Client.AS_ApplyUpdates("retry", "row", 0, out errorCount, ref ownerData));
+                Assert.Equal("System.TimeoutException" + Inactivity,
+                    Assert.Throws<COMException>(() => server.Client.AS_ApplyUpdates("timeout", "row", 0, out errorCount, ref ownerData)).Message);
+                Assert.DoesNotContain("AS_ApplyUpdates", server.Log.ToString());
+            }
+            using (var server = new Server())
+            {
                 server.Restart();
-                Assert.Equal(1, server.Client.EjecutarSQL(new object[] { "select 1" }, out dataOut, out error));
+                Assert.Equal("System.TimeoutException  " + Inactivity,
+                    Assert.Throws<COMException>(() => server.Client.EjecutarSQL(new object[] { "select 1" }, out dataOut, out error)).Message);
+                Assert.DoesNotContain("EjecutarSQL", server.Log.ToString());
             }
         }
 
