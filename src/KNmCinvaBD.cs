@@ -15,7 +15,7 @@ namespace KNmCinvaBD
     [Guid("BEC2E576-2BB8-41E9-82D7-F1418864C6C9"), ComVisible(true)]
     public interface IKNmCinva
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out  object p_data_out, out  string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -46,8 +46,8 @@ namespace KNmCinvaBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         /// <summary>
         /// This is the user-facing text for dropped sessions and timeouts. It is shown in the
         /// application's language and appended after the exception type name.
@@ -63,7 +63,7 @@ namespace KNmCinvaBD
             // again. The service contract requires a session, so a fresh channel has no login
             // until ProgramLogin runs on it. This relies on Set_Appserver and ProgramLogin having
             // been called once, because g_data_in comes from the last ProgramLogin.
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_host, this.g_port);
             // A return of 1 counts as a failed re-login and is raised to the caller. Any other
             // value, including the 0 that ProgramLogin returns on communication or timeout errors,
             // lets the retry go ahead.
@@ -71,13 +71,13 @@ namespace KNmCinvaBD
                 throw new COMException(this.g_Txterror);
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
             // The endpoint values are stored so that InicializaServer can rebuild the channel
             // after a failure.
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
-            this.com = new ServiceWrapper<IKNmCinvaWCF>(valueA, valueB).Channel;
+            this.g_host = host;
+            this.g_port = port;
+            this.com = new ServiceWrapper<IKNmCinvaWCF>(host, port).Channel;
         }
 
         private void OnChannelFaulted(object sender, System.EventArgs e)
