@@ -87,16 +87,16 @@ namespace KNmCinvaBD
 
         public object AS_ApplyUpdates(string ProviderName, Object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
-            object tempObject;
+            object result;
             #region
             try
             {
-                tempObject = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is turned into DBNull.Value so the COM caller receives a variant
                 // it can test, rather than an empty reference.
-                if (tempObject == null)
+                if (result == null)
                     return DBNull.Value;
-                return tempObject;
+                return result;
             }
             catch (FaultException ex)
             {
@@ -107,12 +107,11 @@ namespace KNmCinvaBD
                 // A dropped session is retried exactly once, after reconnecting and logging in
                 // again. If the second call fails, its exception reaches the COM caller unwrapped.
                 InicializaServer();
-                object tempObject1;
-                tempObject1 = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (tempObject1 == null)
+                result = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+                if (result == null)
                     return DBNull.Value;
                 else
-                    return tempObject1;
+                    return result;
             }
             catch (TimeoutException ex)
             {
@@ -150,15 +149,15 @@ namespace KNmCinvaBD
             else
                 Param = (object[])Params;
 
-            object tempObject;
+            object result;
             #region
             try
             {
-                tempObject = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Param, ref OwnerData);
+                result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Param, ref OwnerData);
                 // The caller's Params always comes back as "". Any values the service returns in
                 // Param are not copied back.
                 Params = "";
-                return tempObject;
+                return result;
             }
             catch (FaultException ex)
             {
@@ -167,18 +166,16 @@ namespace KNmCinvaBD
             catch (CommunicationException)
             {
                 InicializaServer();
-                object tempObject1;
-                tempObject1 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Param, ref OwnerData);
+                result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Param, ref OwnerData);
                 Params = "";
-                return tempObject1;
+                return result;
             }
             catch (TimeoutException)
             {
                 InicializaServer();
-                object tempObject2;
-                tempObject2 = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Param, ref OwnerData);
+                result = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref Param, ref OwnerData);
                 Params = "";
-                return tempObject2;
+                return result;
             }
             catch (Exception ex)
             {
@@ -395,9 +392,9 @@ namespace KNmCinvaBD
             {
                 object[] p_dataout;
 
-                var tempInt = com.Generic(pData, out p_dataout);
+                int ret = com.Generic(pData, out p_dataout);
                 pDataOUT = p_dataout;
-                return tempInt;
+                return ret;
             }
             catch (FaultException ex)
             {
@@ -516,8 +513,7 @@ namespace KNmCinvaBD
             try
             {
                 object[] pData = (object[])pDataIN;
-                var tempInt = com.GenerarRMT(pData);
-                return tempInt;
+                return com.GenerarRMT(pData);
             }
             catch (FaultException ex)
             {
@@ -573,9 +569,9 @@ namespace KNmCinvaBD
             {
                 object[] pData = (object[])pDataIN;
                 object[] p_dataout;
-                var tempInt = com.EjecutarSQL(pData, out p_dataout, out pStError);
+                int ret = com.EjecutarSQL(pData, out p_dataout, out pStError);
                 pDataOUT = p_dataout;
-                return tempInt;
+                return ret;
             }
             catch (FaultException ex)
             {
@@ -586,11 +582,11 @@ namespace KNmCinvaBD
                 // The retry casts pDataIN again and sends the same input over the new channel. A
                 // statement that partly ran before the failure may therefore run twice.
                 InicializaServer();
-                object[] buscaDatos = (object[])pDataIN;
-                object[] p_dataout2;
-                var tempInt2 = com.EjecutarSQL(buscaDatos, out p_dataout2, out pStError);
-                pDataOUT = p_dataout2;
-                return tempInt2;
+                object[] pData = (object[])pDataIN;
+                object[] p_dataout;
+                int ret = com.EjecutarSQL(pData, out p_dataout, out pStError);
+                pDataOUT = p_dataout;
+                return ret;
             }
             catch (TimeoutException te)
             {
